@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace YaskawaTest
+{
+	public partial class FormMain : Form
+	{
+	}
+}
