@@ -22,6 +22,7 @@ namespace YaskawaTest.Tests
         public Func<string, object> Reply = question => true;
         public readonly List<string> Asked = new List<string>();
         public FormMain Form;
+        readonly string ip;
 
         public App()
         {
@@ -36,6 +37,7 @@ namespace YaskawaTest.Tests
             thread.IsBackground = true;
             thread.Start();
             Assert.True(shown.Wait(20000), "the main window did not show");
+            ip = Global.RobotConfig.IP;
             Logger.Add(this);
             DialogUtils.Answer = question => { Asked.Add(question); return Reply(question); };
         }
@@ -117,6 +119,7 @@ namespace YaskawaTest.Tests
         {
             Reply = question => true;
             Ui(() => Form.Close());
+            Global.RobotConfig.IP = ip;
         }
     }
 

@@ -26,21 +26,26 @@ namespace YaskawaTest.Tests
         {
             var settings = Global.Settings;
             double move = settings.MoveSpeed, posture = settings.PostureSpeed;
-            settings.MoveSpeed = 50;
-            app.Reply = question => false;
-            settings.MoveSpeed = 250;
-            Assert.Equal(50, settings.MoveSpeed);
-
-            app.Reply = question => true;
-            settings.MoveSpeed = 250;
-            Assert.Equal(200, settings.MoveSpeed);
-            settings.MoveSpeed = -1;
-            Assert.Equal(0.1, settings.MoveSpeed);
-            settings.PostureSpeed = 30;
-            Assert.Equal(20, settings.PostureSpeed);
-
-            settings.MoveSpeed = move;
-            settings.PostureSpeed = posture;
+            try
+            {
+                settings.MoveSpeed = 50;
+                app.Reply = question => false;
+                settings.MoveSpeed = 250;
+                Assert.Equal(50, settings.MoveSpeed);
+                app.Reply = question => true;
+                settings.MoveSpeed = 250;
+                Assert.Equal(200, settings.MoveSpeed);
+                settings.MoveSpeed = -1;
+                Assert.Equal(0.1, settings.MoveSpeed);
+                settings.PostureSpeed = 30;
+                Assert.Equal(20, settings.PostureSpeed);
+            }
+            finally
+            {
+                app.Reply = question => true;
+                settings.MoveSpeed = move;
+                settings.PostureSpeed = posture;
+            }
         }
     }
 }
