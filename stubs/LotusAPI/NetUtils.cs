@@ -1,5 +1,7 @@
 // Stand-in for LotusAPI's network helpers: a real ICMP ping.
+using System;
 using System.Net.NetworkInformation;
+using System.Net.Sockets;
 using System.Threading.Tasks;
 
 namespace LotusAPI
@@ -16,7 +18,8 @@ namespace LotusAPI
                 using (var ping = new Ping())
                     return (await ping.SendPingAsync(host, 1000)).Status == IPStatus.Success;
             }
-            catch (PingException)
+            // Mono throws a SocketException, not a PingException, for a host name that does not resolve.
+            catch (Exception ex) when (ex is PingException || ex is SocketException)
             {
                 return false;
             }

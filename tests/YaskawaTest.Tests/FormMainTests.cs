@@ -32,6 +32,12 @@ namespace YaskawaTest.Tests
             app.Connect("", "OFFLINE");
             Assert.False(Global.RobotOnline);
             Assert.True(Logged(LogLevel.Error, "Robot offline"));
+
+            // A robot name that does not resolve is offline too.
+            app.Connect("127.0.0.1", "ONLINE");
+            app.Log.Clear();
+            app.Connect("no-such-robot.invalid", "OFFLINE");
+            Assert.True(Logged(LogLevel.Error, "Robot offline"));
         }
 
         [Fact]
