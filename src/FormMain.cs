@@ -195,12 +195,18 @@ namespace YaskawaTest
 
             try
             {
-                GetCurrentPose();
+                // GetCurrentPose has logged why it gave null, so no move is sent from a stale pose.
+                var crrpose = GetCurrentPose();
+                if (crrpose == null)
+                {
+                    ExitRunning();
+                    return;
+                }
 
                 var button = sender as Abeo.Controls.Roundable.RoundButton;
                 // The button caption is passed to AdjustPose, so jog button texts are part of the
                 // behaviour and must not be renamed freely.
-                var startpose = Global.AdjustPose(Global.CurrentPose, button.Text);
+                var startpose = Global.AdjustPose(crrpose, button.Text);
                 // Position jogs use MoveSpeed in millimetres per second. Angle jogs below use
                 // PostureSpeed as a percentage.
                 await Global.RobotClient.AsyncMoveL(startpose, MotionSpeedType.MILLIMETER_PER_SECOND, Global.Settings.MoveSpeed);
@@ -219,10 +225,15 @@ namespace YaskawaTest
 
             try
             {
-                GetCurrentPose();
+                var crrpose = GetCurrentPose();
+                if (crrpose == null)
+                {
+                    ExitRunning();
+                    return;
+                }
 
                 var button = sender as Abeo.Controls.Roundable.RoundButton;
-                var startpose = Global.AdjustPose(Global.CurrentPose, button.Text);
+                var startpose = Global.AdjustPose(crrpose, button.Text);
                 await Global.RobotClient.AsyncMoveL(startpose, MotionSpeedType.PERCENT, Global.Settings.PostureSpeed);
             }
             catch (Exception ex)
@@ -253,6 +264,8 @@ namespace YaskawaTest
             try
             {
                 var crrpose = GetCurrentPose();
+                if (crrpose == null)
+                    return;
 
                 lbPoseList.Items.Add(new Global.RobotPoseItem(crrpose));
             }

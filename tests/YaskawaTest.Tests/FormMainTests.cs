@@ -176,7 +176,7 @@ namespace YaskawaTest.Tests
         }
 
         [Fact]
-        public void OfflineRefusesCurrentPoseAndMove()
+        public void OfflineRefusesCurrentPoseMoveJogAndAdd()
         {
             app.Fill(789);
             app.Select(0);
@@ -184,8 +184,13 @@ namespace YaskawaTest.Tests
             var start = app.Robot;
             app.Click("⟲");
             app.Click("↪");
-            Assert.Equal(2, app.Log.Count(l => l.Key == LogLevel.Error && l.Value == "Robot OFFLINE!"));
+            app.Click("X++");
+            app.Click("RZ-");
+            app.Click("+");
+            Assert.Equal(5, app.Log.Count(l => l.Key == LogLevel.Error && l.Value == "Robot OFFLINE!"));
             Assert.Equal(start.X, app.Robot.X);
+            Assert.Equal(start.Rz, app.Robot.Rz);
+            Assert.Single(app.Items());
         }
 
         [Fact]
