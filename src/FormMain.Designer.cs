@@ -259,7 +259,7 @@ namespace YaskawaTest
             this.chkDoubleClickMove.TextAlignment = System.Drawing.ContentAlignment.MiddleCenter;
             this.chkDoubleClickMove.TextIconRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             this.chkDoubleClickMove.Theme = this.themeButton;
-            this.chkDoubleClickMove.DoubleClick += new System.EventHandler(this.roundButton25_DoubleClick);
+            this.chkDoubleClickMove.DoubleClick += new System.EventHandler(this.chkDoubleClickMove_DoubleClick);
             // 
             // btDown
             // 
@@ -1781,7 +1781,7 @@ namespace YaskawaTest
             this.Font = new System.Drawing.Font("Segoe UI Light", 10F);
             this.Name = "FormMain";
             this.Text = "Yaskawa Robot Controller v1.0";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FormMain_FormClosing);
             this.panelMain.ResumeLayout(false);
             this.flatPanel4.ResumeLayout(false);
             this.roundPanel1.ResumeLayout(false);

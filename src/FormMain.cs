@@ -428,7 +428,7 @@ namespace YaskawaTest
             }
         }
 
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void FormMain_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
@@ -486,7 +486,7 @@ namespace YaskawaTest
             }
         }
 
-        private void roundButton25_DoubleClick(object sender, EventArgs e)
+        private void chkDoubleClickMove_DoubleClick(object sender, EventArgs e)
         {
 
         }
