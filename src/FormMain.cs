@@ -206,10 +206,10 @@ namespace YaskawaTest
                 var button = sender as Abeo.Controls.Roundable.RoundButton;
                 // The button caption is passed to AdjustPose, so jog button texts are part of the
                 // behaviour and must not be renamed freely.
-                var startpose = Global.AdjustPose(crrpose, button.Text);
+                var targetpose = Global.AdjustPose(crrpose, button.Text);
                 // Position jogs use MoveSpeed in millimetres per second. Angle jogs below use
                 // PostureSpeed as a percentage.
-                await Global.RobotClient.AsyncMoveL(startpose, MotionSpeedType.MILLIMETER_PER_SECOND, Global.Settings.MoveSpeed);
+                await Global.RobotClient.AsyncMoveL(targetpose, MotionSpeedType.MILLIMETER_PER_SECOND, Global.Settings.MoveSpeed);
             }
             catch (Exception ex)
             {
@@ -233,8 +233,8 @@ namespace YaskawaTest
                 }
 
                 var button = sender as Abeo.Controls.Roundable.RoundButton;
-                var startpose = Global.AdjustPose(crrpose, button.Text);
-                await Global.RobotClient.AsyncMoveL(startpose, MotionSpeedType.PERCENT, Global.Settings.PostureSpeed);
+                var targetpose = Global.AdjustPose(crrpose, button.Text);
+                await Global.RobotClient.AsyncMoveL(targetpose, MotionSpeedType.PERCENT, Global.Settings.PostureSpeed);
             }
             catch (Exception ex)
             {
