@@ -135,7 +135,7 @@ namespace YaskawaTest
             Global.RobotOnline = false;
 
             // The await resumes on the UI thread, so the label can be updated directly afterwards.
-            if ((await NetUtils.PingHost(Global.RobotClient.IP)))
+            if (await NetUtils.PingHost(Global.RobotClient.IP))
             {
                 Logger.Info("Robot online");
 
@@ -313,7 +313,7 @@ namespace YaskawaTest
                 var item = lbPoseList.SelectedItem;
                 var index = lbPoseList.SelectedIndex;
                 // A negative index means nothing is selected, and the first item cannot move up.
-                if (index < 0 || index == 0)
+                if (index <= 0)
                     return;
 
                 if (!DialogUtils.AskForConfirmation("Move up?"))
